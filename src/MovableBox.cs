@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class MovableBox : MonoBehaviour
+{
+    public bool isMovable = true;
+    public float moveSpeed = 1f;
+    public AudioClip ricochetSound;
+    ParticleSystem _particleSystem;
+    Rigidbody2D rigidBody;
+ 
+    // Start is called before the first frame update
+    void Start()
+    {
+        rigidBody = GetComponent<Rigidbody2D>();
+    }
+
+    void FixedUpdate()
+    {
+        if(rigidBody.velocity.magnitude > 0)
+        {
+            // A constant force of 8 against the motion slows pushed boxes to a stop.
+            rigidBody.AddForce(-rigidBody.velocity.normalized * 8);
+        }
+    }
+}
