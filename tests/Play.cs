@@ -1,0 +1,52 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game afresh at a scene and plays typed commands, as the start does.
+/// </summary>
+public static class Play
+{
+    static bool registered;
+
+    public static void From(string scene, params string[] commands)
+    {
+        if (!registered)
+        {
+            Scenes.Register();
+            registered = true;
+        }
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1;
+        Engine.quitRequested = false;
+        Host.Load(scene);
+        Do(commands);
+    }
+
+    public static void Do(params string[] commands)
+    {
+        Engine.soundsPlayed.Clear();
+        foreach (string command in commands)
+        {
+            Host.Do(command);
+        }
+    }
+
+    public static GameObject Find(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    public static T Get<T>(string name)
+    {
+        return Find(name).GetComponent<T>();
+    }
+
+    public static int Count(string name)
+    {
+        return Engine.objects.Count(o => o.name == name && o.activeInHierarchy);
+    }
+}
