@@ -23,12 +23,12 @@ public static class Play
         Time.timeScale = 1;
         Engine.quitRequested = false;
         Host.Load(scene);
+        Engine.soundsPlayed.Clear();
         Do(commands);
     }
 
     public static void Do(params string[] commands)
     {
-        Engine.soundsPlayed.Clear();
         foreach (string command in commands)
         {
             Host.Do(command);
@@ -43,6 +43,22 @@ public static class Play
     public static T Get<T>(string name)
     {
         return Find(name).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// Moves an object to a place, as if it had got there.
+    /// </summary>
+    public static void Put(string name, float x, float y)
+    {
+        Find(name).transform.position = new Vector3(x, y, 0);
+    }
+
+    /// <summary>
+    /// How often a sound was played since the scene was started.
+    /// </summary>
+    public static int Heard(string sound)
+    {
+        return Engine.soundsPlayed.Count(s => s == sound);
     }
 
     public static int Count(string name)
