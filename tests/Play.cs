@@ -35,6 +35,14 @@ public static class Play
         }
     }
 
+    /// <summary>
+    /// One shot along the right stick's offset (DX, DY) from its centre.
+    /// </summary>
+    public static void Shoot(int dx, int dy)
+    {
+        Do("touch RightStick " + (650 + dx) + " " + (150 + dy), "wait 0.02", "release RightStick");
+    }
+
     public static GameObject Find(string name)
     {
         return GameObject.Find(name);
@@ -59,6 +67,14 @@ public static class Play
     public static int Heard(string sound)
     {
         return Engine.soundsPlayed.Count(s => s == sound);
+    }
+
+    /// <summary>
+    /// The newest active object of that name, such as a spawned enemy.
+    /// </summary>
+    public static GameObject Last(string name)
+    {
+        return Engine.objects.Last(o => o.name == name && o.activeInHierarchy);
     }
 
     public static int Count(string name)

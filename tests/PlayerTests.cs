@@ -25,7 +25,7 @@ public class PlayerTests
         Assert.Equal(5f, at.y, 4);
         Assert.InRange(at.x, 7.45f, 7.57f);
         Play.Do("touch LeftStick 153 153", "wait 0.5");
-        Assert.Equal(at.x, Play.Find("Player").transform.position.x, 1);
+        Assert.Equal(at.x, Play.Find("Player").transform.position.x, 0.06f);
         Assert.Equal("PlayerIdle", Play.Get<Animator>("Player").currentState);
     }
 
