@@ -81,6 +81,17 @@ public class CombatTests
     }
 
     [Fact]
+    public void EnemyDoesNotSeeThePlayerBehindAWall()
+    {
+        Play.From("Level 1", "wait 0.1");
+        Scenes.Wall("Cover", 33, 12, 1, 6);
+        Play.Put("Player", 36, 12);
+        Play.Do("wait 1");
+        Assert.Equal(0, Play.Heard("EnemyDetection"));
+        Assert.Equal(30f, Play.Find("Enemy").transform.position.x);
+    }
+
+    [Fact]
     public void EnemyFlashesWhenHitDiesWithDebrisAndSometimesDropsHealth()
     {
         Play.From("Level 1", "wait 0.1");

@@ -142,7 +142,8 @@ public class PlayerTests
     [Fact]
     public void ExitUnlocksAndOpensTheNextLevelAndTheLastOneWins()
     {
-        Play.From("Level 1", "wait 0.1");
+        Play.From("LevelSelection", "wait 0.1", "click Level1", "wait 0.1");
+        Assert.Equal("Level 1", SceneManager.GetActiveScene().name);
         Play.Put("Player", 57, 5);
         Play.Do("wait 0.1");
         Assert.Equal("Level 2", SceneManager.GetActiveScene().name);
