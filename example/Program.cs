@@ -90,7 +90,7 @@ public static class Host
                     break;
             }
         }
-        catch (Exception e) when (e is NullReferenceException || e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.Error.WriteLine("cannot " + line + ": " + e.Message);
         }
@@ -108,7 +108,7 @@ public static class Host
     /// The scene's name, each active object with what is seen of it, then the sounds heard since
     /// the last look.
     /// </summary>
-    public static string Show()
+    static string Show()
     {
         var text = new System.Text.StringBuilder("scene: " + SceneManager.GetActiveScene().name + "\n");
         foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy))

@@ -80,7 +80,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && Alive && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -145,7 +144,6 @@ namespace UnityEngine
         internal override bool Alive { get { return gameObject.Alive; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
@@ -284,7 +282,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
     }
 

@@ -35,7 +35,6 @@ namespace UnityEngine
         public void Play(string stateName) { currentState = stateName; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
     }
 
@@ -44,7 +43,7 @@ namespace UnityEngine
     /// </summary>
     public class ParticleSystem : Component
     {
-        public float duration = 1f;
+        const float duration = 1f;
         float playedAt = float.NegativeInfinity;
 
         public bool isPlaying { get { return Time.time < playedAt + duration; } }
