@@ -28,12 +28,14 @@ public static class Program
 /// </summary>
 public static class Host
 {
-    static readonly HashSet<string> fingersDown = new HashSet<string>();
+    static readonly HashSet<GameObject> fingersDown = new HashSet<GameObject>();
 
     public static void Load(string scene)
     {
         fingersDown.Clear();
         SceneManager.LoadScene(scene);
+        // The first frame loads the scene, the second starts its scripts.
+        Engine.Frame(0);
         Engine.Frame(0);
     }
 
@@ -63,7 +65,7 @@ public static class Host
                     break;
                 case "touch":
                     PointerEventData touch = new PointerEventData { position = new Vector2(Number(2), Number(3)) };
-                    if (fingersDown.Add(words[1]))
+                    if (fingersDown.Add(target))
                     {
                         Pointer<IPointerDownHandler>(target, h => h.OnPointerDown(touch));
                     }
@@ -73,7 +75,7 @@ public static class Host
                     }
                     break;
                 case "release":
-                    fingersDown.Remove(words[1]);
+                    fingersDown.Remove(target);
                     Pointer<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData()));
                     break;
                 case "wait":
@@ -114,7 +116,7 @@ public static class Host
         foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy))
         {
             Vector3 p = o.transform.position;
-            text.Append(string.Format(CultureInfo.InvariantCulture, "  {0} ({1:0.##}, {2:0.##})", o.name, p.x, p.y));
+            text.Append(string.Format(CultureInfo.InvariantCulture, p.z == 0 ? "  {0} ({1:0.##}, {2:0.##})" : "  {0} ({1:0.##}, {2:0.##}, {3:0.##})", o.name, p.x, p.y, p.z));
             SpriteRenderer sr = o.GetComponent<SpriteRenderer>();
             if (sr != null)
             {

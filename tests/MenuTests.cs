@@ -47,14 +47,13 @@ public class SettingsTests
     [Fact]
     public void UnlockedLevelsTurnWhiteAndEachButtonOpensItsLevel()
     {
-        Play.From("Main Menu");
+        Play.From("LevelSelection", "click Level2", "wait 0.1");
+        Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
         PlayerPrefs.SetInt("Level3", 1);
-        Play.Do("click Play", "wait 0.1");
+        Play.Do("click Back", "wait 0.1", "click Play", "wait 0.1");
         Assert.False(Play.Get<Button>("Level2").interactable);
         Assert.True(Play.Get<Button>("Level3").interactable);
         Assert.Equal(Color.white, Play.Find("Level3").transform.Find("Image").GetComponent<Image>().color);
-        Play.Do("click Level2", "wait 0.1");
-        Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
         Play.Do("click Level3", "wait 0.1");
         Assert.Equal("Level 3", SceneManager.GetActiveScene().name);
     }
