@@ -34,7 +34,7 @@ public static class Host
     {
         fingersDown.Clear();
         SceneManager.LoadScene(scene);
-        // The first frame loads the scene, the second starts its scripts.
+        // The first frame loads the scene and starts its scripts, the second runs their first Update.
         Engine.Frame(0);
         Engine.Frame(0);
     }
