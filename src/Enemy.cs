@@ -413,6 +413,8 @@ public class Enemy : MonoBehaviour
                 curRotation += 180;
                 isPatrolDirectionForward = !isPatrolDirectionForward;
             }
+            // The search for the player starts from the cell the patrol has reached.
+            lastPos = new Vector2Int((int)transform.position.x, (int)transform.position.y);
 
             int animIndex = 0;
             Vector2 direction2;

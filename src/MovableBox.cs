@@ -18,8 +18,9 @@ public class MovableBox : MonoBehaviour
     {
         if(rigidBody.velocity.magnitude > 0)
         {
-            // A constant force of 8 against the motion slows pushed boxes to a stop.
-            rigidBody.AddForce(-rigidBody.velocity.normalized * 8);
+            // A force of 8 against the motion slows pushed boxes to a stop; below what one step of
+            // it removes, only enough to stop the box is applied, so it does not reverse.
+            rigidBody.AddForce(-rigidBody.velocity.normalized * Mathf.Min(8, rigidBody.mass * rigidBody.velocity.magnitude / Time.fixedDeltaTime));
         }
     }
 }

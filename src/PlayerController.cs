@@ -216,6 +216,7 @@ public class PlayerController : MonoBehaviour
         else
         {
             playerMovePS.SetActive(false);
+            moveDirection = Vector2.zero; //a dead player stops instead of sliding on with the last input
         }
     }
 

@@ -26,8 +26,8 @@ public class UIManager : MonoBehaviour
         // The player starts with the default dead zone, not the saved one; the saved value only
         // reaches the player if the slider's change event calls DeadZoneAdjust.
         leftStickDeadzone.innerJoystickDeadzone = defaultLeftStickValue;
-        // A missing DeadZone key reads 0.
-        deadZoneSlider.value = PlayerPrefs.GetFloat("DeadZone");
+        // A missing DeadZone key reads the default dead zone.
+        deadZoneSlider.value = PlayerPrefs.GetFloat("DeadZone", defaultLeftStickValue);
         deadZoneText.text = deadZoneSlider.value.ToString();
         // The "#.00" format drops the leading zero, so 0.1 shows as .10.
         deadZoneText.text = string.Format("{0:#.00}", deadZoneSlider.value);

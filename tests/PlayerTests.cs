@@ -84,13 +84,17 @@ public class PlayerTests
         Play.Do("wait 0.1");
         Assert.Equal("CheckpointReached", Play.Get<SpriteRenderer>("Checkpoint2").sprite.name);
         Assert.Equal(1, Play.Heard("Checkpoint"));
+        // Dying with the left stick held: the body stops where it fell.
+        Play.Do("touch LeftStick 200 150", "wait 0.1");
         Play.Get<PlayerHealth>("Player").TakeEnemyDamage(100);
         Play.Do("wait 0.1");
+        float fellAt = Play.Find("Player").transform.position.x;
         Assert.False(Play.Get<SpriteRenderer>("Player").enabled);
         Assert.NotNull(Play.Find("DeathParticles"));
         Play.Do("wait 1");
         Assert.NotNull(Play.Find("LoseScreen"));
-        Play.Do("wait 1.2");
+        Assert.Equal(fellAt, Play.Find("Player").transform.position.x, 3);
+        Play.Do("release LeftStick", "wait 1.2");
         Assert.Null(Play.Find("LoseScreen"));
         Assert.Equal(40f, Play.Find("Player").transform.position.x, 3);
         Assert.Equal(100f, Play.Get<PlayerHealth>("Player").currentHealth);

@@ -21,6 +21,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
+        public float mass = 1;
         internal Vector2 force;
 
         public void AddForce(Vector2 amount, ForceMode2D mode = ForceMode2D.Force)
